@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using MICROSENSYS.RFID.iID3000;
 
 namespace SampleApp_NFC_melsaRel_VS2010
 {
