@@ -88,6 +88,10 @@ namespace SampleApp_NFC_melsaRel_VS2010.Tests
             return Encoding.ASCII.GetBytes(text);
         }
 
+        /// <summary>An ISO 15693 tag's memory: the CC for 112 bytes, then the message with a text record "Hallo" in "de"</summary>
+        private static readonly byte[] HalloOnIso15693 = new byte[] { 0xE1, 0x40, 0x0E, 0x00, 0x03, 0x0C, 0xD1, 0x01, 0x08, 0x54, 0x02 }
+            .Concat(Ascii("deHallo")).Concat(new byte[] { 0xFE }).ToArray();
+
         /// <summary>An NFC Type 2 tag: pages 0 to 2 serial number and lock bytes, page 3 the CC for 48 bytes</summary>
         private static byte[] Type2Memory()
         {
@@ -121,9 +125,7 @@ namespace SampleApp_NFC_melsaRel_VS2010.Tests
             Find<ComboBox>("comboBox_language").SelectedIndex = 1;
             Find<TextBox>("TextBox_Write").Text = "Hallo";
             Run("button_Write", "Write NDEF");
-            byte[] expected = new byte[] { 0xE1, 0x40, 0x0E, 0x00, 0x03, 0x0C, 0xD1, 0x01, 0x08, 0x54, 0x02 }
-                .Concat(Ascii("deHallo")).Concat(new byte[] { 0xFE }).ToArray();
-            Assert.Equal(expected, TagMemory().Take(expected.Length));
+            Assert.Equal(HalloOnIso15693, TagMemory().Take(HalloOnIso15693.Length));
             Assert.Equal(Color.Green, Find<Panel>("panel_RW").BackColor);
         }
 
@@ -143,8 +145,7 @@ namespace SampleApp_NFC_melsaRel_VS2010.Tests
         [Fact]
         public void ReadTextRecordFromIso15693Tag()
         {
-            PutTag(0xD8, new byte[] { 0xE1, 0x40, 0x0E, 0x00, 0x03, 0x0C, 0xD1, 0x01, 0x08, 0x54, 0x02 }
-                .Concat(Ascii("deHallo")).Concat(new byte[] { 0xFE }).Concat(new byte[100]).ToArray());
+            PutTag(0xD8, HalloOnIso15693.Concat(new byte[100]).ToArray());
             Start();
             Run("button_Read", "Read NDEF");
             string text = Find<TextBox>("TextBox_Read").Text;
