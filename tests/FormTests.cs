@@ -161,13 +161,15 @@ namespace SampleApp_NFC_melsaRel_VS2010.Tests
         public void ReadFromType2TagTakesCcFromBlock3()
         {
             byte[] memory = Type2Memory();
-            new byte[] { 0x03, 0x0A, 0xD1, 0x01, 0x06, 0x55, 0x03 }.Concat(Ascii("x.org")).ToArray().CopyTo(memory, 16);
+            new byte[] { 0x03, 0x0A, 0xD1, 0x01, 0x06, 0x55, 0x06 }.Concat(Ascii("a@b.c")).ToArray().CopyTo(memory, 16);
             PutTag(0xB0, memory);
             Start();
             Run("button_Read", "Read NDEF");
             string text = Find<TextBox>("TextBox_Read").Text;
             Assert.Contains(" - Maximun NDEF size : 48 Bytes", text);
-            Assert.Contains("Payload Text: http://x.org", text);
+            Assert.Contains("Type: 'U'", text);
+            Assert.Contains("Payload Text: mailto:a@b.c", text);
+            Assert.DoesNotContain("Lang:", text);
         }
 
         [Fact]
