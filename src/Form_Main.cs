@@ -348,8 +348,8 @@ namespace SampleApp_NFC_melsaRel_VS2010
                 Block_data = Reader.Read_Array.ToList<Byte>();
                 // skip the NdefMessage 0x03 
                 Int32 NdefMessageLength = NdefMessage.GetNdefMessageDataLength(Block_data.GetRange(1, (Int32)Block_data[0]).ToArray());
-                // with the remaining 2 bytes(3 .. bytes) of the last NdefMessage block 
-                Int32 DataLength = NdefMessageLength + 2;
+                // with the T and L fields: 2 bytes, or 4 in the 3-byte length form (03 FF HH LL)
+                Int32 DataLength = NdefMessageLength + (NdefMessageLength < 0xFF ? 2 : 4);
                 // start address of the data to read
                 Int32 addr = 0;
                 // D6/D8 tags start the data read at address 4, past the block holding the CC

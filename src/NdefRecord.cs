@@ -372,9 +372,9 @@ namespace SampleApp_NFC_melsaRel_VS2010
         {
             string message = string.Empty;
             message = string.Format("    Type: '{0}'\r\n", GetTypeString());
-            // Only a text record has a language, whose length the first payload byte gives.
+            // Only a text record has a language, whose length the low 6 bits of the first payload byte give.
             if (Header.Tnf == 0x01 && GetTypeString() == "T")
-                message += string.Format("    Lang: '{0}'\r\n", DataConverter.BytesArrayToString(PayloadBytes, 1, PayloadBytes[0]));
+                message += string.Format("    Lang: '{0}'\r\n", DataConverter.BytesArrayToString(PayloadBytes, 1, PayloadBytes[0] & 0x3F));
             message += string.Format("    Payload Length: {0} Bytes\r\n", PayloadLength);
             message += string.Format("    Payload Text: {0}\r\n", GetPayloadString());
             message += string.Format("    Payload data:\r\n        {0}",

@@ -59,7 +59,7 @@ static unsigned char read_memory(int start, int is_address, int count, unsigned 
         return STATUS_NO_ANSWER;
     if (is_address)
         start += address_offset(type);
-    if (start < 0 || count < 0 || count > 255 || start + count > size)
+    if (start < 0 || count < 0 || start + count > size)
         return STATUS_ADDRESS;
     Data[0] = (unsigned char)count;
     memcpy(Data + 1, memory + start, count);

@@ -173,6 +173,21 @@ namespace SampleApp_NFC_melsaRel_VS2010.Tests
         }
 
         [Fact]
+        public void LongTextWithThreeByteTlvLengthReadsBack()
+        {
+            byte[] memory = new byte[16 + 384];
+            new byte[] { 0xE1, 0x10, 0x30, 0x00 }.CopyTo(memory, 12);
+            PutTag(0xB0, memory);
+            Start();
+            string longText = new string('x', 300);
+            Find<TextBox>("TextBox_Write").Text = longText;
+            Run("button_Write", "Write NDEF");
+            Run("button_Read", "Read NDEF");
+            Assert.Contains("Payload Text: " + longText + "\r\n", Find<TextBox>("TextBox_Read").Text);
+            Assert.Equal(Color.Green, Find<Panel>("panel_RW").BackColor);
+        }
+
+        [Fact]
         public void WriteOntoTagWithoutNdefEndsWithCode24()
         {
             byte[] memory = Enumerable.Range(0, 64).Select(x => (byte)x).ToArray();

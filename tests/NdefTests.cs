@@ -21,6 +21,10 @@ namespace SampleApp_NFC_melsaRel_VS2010.Tests
             NdefRecord record = NdefRecord.GetWktTextRecord("fra", "Grüße");
             Assert.Equal(0x03, record.PayloadBytes[0]);
             Assert.Equal("Grüße", RoundTrip(record).GetPayloadString());
+            // UTF-16: status bit 7 set, language length 2 in the low 6 bits
+            NdefRecord utf16 = NdefRecord.GetRecords(new byte[] { 0xD1, 0x01, 0x07, 0x54, 0x82, 0x65, 0x6E, 0x48, 0x00, 0x69, 0x00 }).Single();
+            Assert.Contains("Lang: 'en'", utf16.ToString());
+            Assert.Equal("Hi", utf16.GetPayloadString());
         }
 
         [Fact]
