@@ -120,8 +120,8 @@ namespace SampleApp_NFC_melsaRel_VS2010
       if (Reader.Port_Initialized == 0)
       {
         Reader_Status.Text = "Port not valid...";
-        // Returning here leaves Timer_CheckReader stopped, so a port that fails at startup is
-        // never polled or reopened.
+        // The check timer polls the port and reopens it.
+        Timer_CheckReader.Start();
         return;
       }
       // Reader connect?
@@ -359,6 +359,14 @@ namespace SampleApp_NFC_melsaRel_VS2010
 
                 // read the second block
                 StatusRes = Reader.Reader_ReadBytes(addr, DataLength);
+                // A failed data read is shown like a failed block read and leaves OpComplete false.
+                if (StatusRes != STATUS_OK)
+                {
+                  panel_RW.BackColor = Color.Red;
+                  this.Refresh();
+                  label_Code.Text = String.Format("(Code: 0x{0:X2})", StatusRes);
+                  return;
+                }
                 // show Data
                 ShowReadData(Block_data, DataLength);
 

@@ -173,6 +173,17 @@ namespace SampleApp_NFC_melsaRel_VS2010.Tests
         }
 
         [Fact]
+        public void ReadOfMessageRunningPastTheTagShowsTheCode()
+        {
+            PutTag(0xD8, HalloOnIso15693.Take(13).ToArray());
+            Start();
+            Find<Button>("button_Read").PerformClick();
+            WaitFor(() => Find<Label>("label_Code").Text != "");
+            Assert.Equal("(Code: 0x02)", Find<Label>("label_Code").Text);
+            Assert.Equal("", Find<TextBox>("TextBox_Read").Text);
+        }
+
+        [Fact]
         public void LongTextWithThreeByteTlvLengthReadsBack()
         {
             byte[] memory = new byte[16 + 384];
