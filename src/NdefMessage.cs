@@ -58,16 +58,16 @@ namespace SampleApp_NFC_melsaRel_VS2010
                 throw new ArgumentException("Bytes do not represent an NDEFMessage");
             //Get data length
             int dataLength = 0;
-            // The three-byte form reads bytes 2 and 3 without checking the array holds them, so a
-            // two- or three-byte input starting 03 FF throws IndexOutOfRangeException here.
+            // The three-byte form needs bytes 2 and 3.
+            if ((_messageBytes[1] == 0xFF) && (_messageBytes.Length < 4))
+                throw new ArgumentException("Not enough bytes for a NDEFMessage TLV");
             if (_messageBytes[1] == 0xFF)
                 dataLength = _messageBytes[2] * 256 + _messageBytes[3];
             else
                 dataLength = _messageBytes[1];
 
-            // This only checks the total length against dataLength; it does not count the length
-            // bytes themselves.
-            if((_messageBytes.Length-1) < dataLength )
+            // The T and L fields take 2 bytes, or 4 in the three-byte length form removed below.
+            if((_messageBytes.Length - (dataLength < 0xFF ? 2 : 4)) < dataLength )
                 throw new ArgumentException("Not enough bytes to complete NDEF MEssage! Expected >= " + dataLength);
             //Extract message Data
             List<byte> dataByte = new List<byte>();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
 
@@ -205,6 +206,9 @@ namespace SampleApp_NFC_melsaRel_VS2010
         public void SetType(byte[] _typeBytes)
         {
             // Only the length is kept in the header; the array is stored by reference, not copied.
+            // TYPE_LENGTH is one byte, so a longer type cannot be written.
+            if ((_typeBytes != null) && (_typeBytes.Length > 255))
+                throw new ArgumentException("Type is too long!");
             if (_typeBytes != null)
                 Header.TypeLength = (byte)_typeBytes.Length;
             else
@@ -265,8 +269,9 @@ namespace SampleApp_NFC_melsaRel_VS2010
             string toReturn = "";
             //Working List
             List<byte> header = new List<byte>();
-            // Throws if PayloadBytes is null, e.g. on a record built with no payload.
-            header.AddRange(PayloadBytes);
+            // A record built with no payload, such as an absolute URI record, has none to add.
+            if (PayloadBytes != null)
+                header.AddRange(PayloadBytes);
             byte payloadInfo;
             switch (Header.Tnf)
             {
@@ -276,7 +281,8 @@ namespace SampleApp_NFC_melsaRel_VS2010
                     switch (DataConverter.BytesArrayToString(TypeBytes))
                     {
                         // Status byte: bit 7 picks UTF-16 (set) or UTF-8 (clear), and the low 6
-                        // bits are the language code length to skip.
+                        // bits are the language code length to skip. UTF-16 without a byte order
+                        // mark is big-endian.
                         case "T":   //Text Record
                             //Get info
                             payloadInfo = header[0];
@@ -288,7 +294,7 @@ namespace SampleApp_NFC_melsaRel_VS2010
                             if ((payloadInfo & 0x80) == 0)
                                 toReturn = Encoding.UTF8.GetString(header.ToArray(), 0, header.Count);
                             else
-                                toReturn = Encoding.Unicode.GetString(header.ToArray(), 0, header.Count);
+                                toReturn = new StreamReader(new MemoryStream(header.ToArray()), Encoding.BigEndianUnicode, true).ReadToEnd();
                             break;
                         // The first byte is a prefix code expanded by NDEF.GetWktUriPrepending,
                         // and the rest is the URI as ASCII.
@@ -378,7 +384,7 @@ namespace SampleApp_NFC_melsaRel_VS2010
             message += string.Format("    Payload Length: {0} Bytes\r\n", PayloadLength);
             message += string.Format("    Payload Text: {0}\r\n", GetPayloadString());
             message += string.Format("    Payload data:\r\n        {0}",
-                                       DataConverter.ByteArrayToHEXString(PayloadBytes, 0, PayloadBytes.Length, " "));
+                                       DataConverter.ByteArrayToHEXString(PayloadBytes, 0, (int)PayloadLength, " "));
             message += Environment.NewLine;
             return message;
         }

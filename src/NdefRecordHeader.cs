@@ -210,12 +210,12 @@ namespace SampleApp_NFC_melsaRel_VS2010
             
             TypeLength = _recordBytes[1];
 
-            // Long lengths are big-endian, e.g. 00 00 01 2C gives 300. Going through the setter
-            // turns ShortRecord back on for long-form values of 255 or less.
+            // Long lengths are big-endian, e.g. 00 00 01 2C gives 300. The field is set, not the
+            // setter, so a long-form value of 255 or less keeps the long form.
             if (ShortRecord)
                 PayloadLength = _recordBytes[2];
             else
-                PayloadLength = _recordBytes[2] * 16777216u +
+                m_PayloadLength = _recordBytes[2] * 16777216u +
                                 _recordBytes[3] * 65536u +
                                 _recordBytes[4] * 256u +
                                 _recordBytes[5];
@@ -230,7 +230,7 @@ namespace SampleApp_NFC_melsaRel_VS2010
             // (long); this index is not checked against the array length.
             if (IdLengthPresent)
             {
-                IdLength = _recordBytes[(int)idLengthPos];
+                m_IdLength = _recordBytes[(int)idLengthPos];
             }
         }
 

@@ -22,7 +22,7 @@ namespace SampleApp_NFC_melsaRel_VS2010.Tests
             Assert.Equal(0x03, record.PayloadBytes[0]);
             Assert.Equal("Grüße", RoundTrip(record).GetPayloadString());
             // UTF-16: status bit 7 set, language length 2 in the low 6 bits
-            NdefRecord utf16 = NdefRecord.GetRecords(new byte[] { 0xD1, 0x01, 0x07, 0x54, 0x82, 0x65, 0x6E, 0x48, 0x00, 0x69, 0x00 }).Single();
+            NdefRecord utf16 = NdefRecord.GetRecords(new byte[] { 0xD1, 0x01, 0x07, 0x54, 0x82, 0x65, 0x6E, 0x00, 0x48, 0x00, 0x69 }).Single();
             Assert.Contains("Lang: 'en'", utf16.ToString());
             Assert.Equal("Hi", utf16.GetPayloadString());
         }
@@ -41,6 +41,14 @@ namespace SampleApp_NFC_melsaRel_VS2010.Tests
         }
 
         [Fact]
+        public void AbsoluteUriRecordHoldsTheUriAsTypeAndNoPayloadText()
+        {
+            NdefRecord record = NdefRecord.GetAbsoluteUriRecord("http://example.com/a");
+            Assert.Equal("", record.GetPayloadString());
+            Assert.Contains("Type: 'http://example.com/a'", record.ToString());
+        }
+
+        [Fact]
         public void LongPayloadGivesLongRecordAndThreeByteTlvLength()
         {
             NdefMessage message = new NdefMessage();
@@ -52,6 +60,9 @@ namespace SampleApp_NFC_melsaRel_VS2010.Tests
             NdefRecord record = new NdefMessage(bytes).GetRecords().Single();
             Assert.False(record.ShortRecord);
             Assert.Equal(new string('a', 300), record.GetPayloadString());
+            // the long form may hold a payload of 255 bytes or less
+            byte[] longForm = new byte[] { 0xC2, 0x0A, 0x00, 0x00, 0x00, 0x02 }.Concat(Encoding.ASCII.GetBytes("text/plainab")).ToArray();
+            Assert.Equal("ab", NdefRecord.GetRecords(longForm).Single().GetPayloadString());
         }
 
         [Fact]
