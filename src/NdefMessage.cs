@@ -57,14 +57,8 @@ namespace SampleApp_NFC_melsaRel_VS2010
             if (_messageBytes[0] != 0x03)
                 throw new ArgumentException("Bytes do not represent an NDEFMessage");
             //Get data length
-            int dataLength = 0;
-            // The three-byte form needs bytes 2 and 3.
-            if ((_messageBytes[1] == 0xFF) && (_messageBytes.Length < 4))
-                throw new ArgumentException("Not enough bytes for a NDEFMessage TLV");
-            if (_messageBytes[1] == 0xFF)
-                dataLength = _messageBytes[2] * 256 + _messageBytes[3];
-            else
-                dataLength = _messageBytes[1];
+            // Throws ArgumentException too when the three-byte form lacks bytes 2 and 3.
+            int dataLength = GetNdefMessageDataLength(_messageBytes);
 
             // The T and L fields take 2 bytes, or 4 in the three-byte length form removed below.
             if((_messageBytes.Length - (dataLength < 0xFF ? 2 : 4)) < dataLength )
