@@ -347,7 +347,7 @@ namespace SampleApp_NFC_melsaRel_VS2010
               {
                 Block_data = Reader.Read_Array.ToList<Byte>();
                 // skip the NdefMessage 0x03 
-                Int32 NdefMessageLength = NdefMessage.GetNdefMessageDataLength(Block_data.GetRange(1, (Int32)Block_data[0]).ToArray());
+                Int32 NdefMessageLength = NdefMessage.GetNdefMessageDataLength(Block_data.GetRange(1, Block_data[0]).ToArray());
                 // with the T and L fields: 2 bytes, or 4 in the 3-byte length form (03 FF HH LL)
                 Int32 DataLength = NdefMessageLength + (NdefMessageLength < 0xFF ? 2 : 4);
                 // start address of the data to read
@@ -696,7 +696,6 @@ namespace SampleApp_NFC_melsaRel_VS2010
       try
       {
         Int32 ndefSize = 0;
-        Label lbl = sender as Label;
         //build the  NDEF record set
         NdefMessage message = new NdefMessage();
 

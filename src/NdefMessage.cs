@@ -148,7 +148,7 @@ namespace SampleApp_NFC_melsaRel_VS2010
                     RecordList[0].ChunkFlag = true;
                     //Add new message as continuation and end of message
                     RecordList.Add(new NdefRecord(false, false, true,
-                        (byte)0x06, null, null, _payload));
+                        0x06, null, null, _payload));
                     break;
                 default:    //More
                     //Set chunched flag true
@@ -165,7 +165,7 @@ namespace SampleApp_NFC_melsaRel_VS2010
                     }
                     //Add new Continuation Record
                     RecordList.Add(new NdefRecord(false, false, true,
-                        (byte)0x06, null, null, _payload));
+                        0x06, null, null, _payload));
                     break;
             }
 
@@ -267,7 +267,7 @@ namespace SampleApp_NFC_melsaRel_VS2010
             else
                 messageBytes.InsertRange(0, new byte[] { 0xFF, (byte)(dataLength >> 8), (byte)(dataLength & 0xFF) });
             // Inserted last so 0x03 ends up before the length field.
-            messageBytes.Insert(0, (byte)0x03); //T field
+            messageBytes.Insert(0, 0x03); //T field
             //Add Terminator
             messageBytes.Add(0xFE);
 

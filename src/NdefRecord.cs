@@ -376,8 +376,7 @@ namespace SampleApp_NFC_melsaRel_VS2010
         /// <returns>payload content as string</returns>
         public override string ToString()
         {
-            string message = string.Empty;
-            message = string.Format("    Type: '{0}'\r\n", GetTypeString());
+            string message = string.Format("    Type: '{0}'\r\n", GetTypeString());
             // Only a text record has a language, whose length the low 6 bits of the first payload byte give.
             if (Header.Tnf == 0x01 && GetTypeString() == "T")
                 message += string.Format("    Lang: '{0}'\r\n", DataConverter.BytesArrayToString(PayloadBytes, 1, PayloadBytes[0] & 0x3F));

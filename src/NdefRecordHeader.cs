@@ -200,7 +200,7 @@ namespace SampleApp_NFC_melsaRel_VS2010
             ChunkFlag = ! ((_recordBytes[0] & 0x20) == 0);
             ShortRecord = ! ((_recordBytes[0] & 0x10) == 0);
             IdLengthPresent = ! ((_recordBytes[0] & 0x08) == 0);
-            Tnf = (byte)((byte)_recordBytes[0] & 0x07);
+            Tnf = (byte)(_recordBytes[0] & 0x07);
 
             // The long form needs a four-byte payload length, so at least 6 bytes are required
             // before reading them.
@@ -230,7 +230,7 @@ namespace SampleApp_NFC_melsaRel_VS2010
             // (long); this index is not checked against the array length.
             if (IdLengthPresent)
             {
-                m_IdLength = _recordBytes[(int)idLengthPos];
+                m_IdLength = _recordBytes[idLengthPos];
             }
         }
 

@@ -566,7 +566,7 @@ namespace SampleApp_NFC_melsaRel_VS2010
                     // Clearing the old bytes first means a shorter serial number leaves no stale
                     // bytes behind.
                     for (i = 0; i < Identifier.Length; i++)
-                        Identifier[i] = (byte)0;
+                        Identifier[i] = 0;
 
                     // This copies the length byte and the serial number, which is Read_Array[0] +
                     // 1 bytes in total.
