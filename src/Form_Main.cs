@@ -109,7 +109,7 @@ namespace SampleApp_NFC_melsaRel_VS2010
       Reader.DriverTimeOut = 500;
       // The driver settings must all be set before Driver_SetParameters, which hands them to the
       // driver engine. Reader_OpenInterface follows it.
-      Reader.DriverSystemMask = 0x0100 | 0x0001;
+      Reader.DriverSystemMask = (int)(RFIDClass.DriverRFIDSystems.GROUP_MIFAREUL | RFIDClass.DriverRFIDSystems.GROUP_ISO15693);
 
       // set parameter to driver engine
       Reader.Driver_SetParameters();

@@ -159,11 +159,11 @@ namespace SampleApp_NFC_melsaRel_VS2010
             IdBytes = byteData.GetRange(0, Header.IdLength).ToArray();
             byteData.RemoveRange(0, Header.IdLength);
             //Extract Payload bytes
-            if (Header.PayloadLength > 2147483647)  //Fix for chuncked record before the final chunk
+            if (Header.PayloadLength > int.MaxValue)  //Fix for chuncked record before the final chunk
             {
                 List<byte> tmpDataByte = new List<byte>();
-                tmpDataByte.AddRange(byteData.GetRange(0, 2147483647).ToArray());
-                byteData.RemoveRange(0, 2147483647);
+                tmpDataByte.AddRange(byteData.GetRange(0, int.MaxValue).ToArray());
+                byteData.RemoveRange(0, int.MaxValue);
                 // The payload in this branch goes into a local list and is never assigned to
                 // PayloadBytes.
                 int residualData = (int)((UInt64)Header.PayloadLength - ((UInt64)tmpDataByte.Count));
