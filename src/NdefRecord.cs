@@ -268,10 +268,10 @@ namespace SampleApp_NFC_melsaRel_VS2010
             //check TNF
             string toReturn = "";
             //Working List
-            List<byte> header = new List<byte>();
+            List<byte> payload = new List<byte>();
             // A record built with no payload, such as an absolute URI record, has none to add.
             if (PayloadBytes != null)
-                header.AddRange(PayloadBytes);
+                payload.AddRange(PayloadBytes);
             byte payloadInfo;
             switch (Header.Tnf)
             {
@@ -285,27 +285,27 @@ namespace SampleApp_NFC_melsaRel_VS2010
                         // mark is big-endian.
                         case "T":   //Text Record
                             //Get info
-                            payloadInfo = header[0];
+                            payloadInfo = payload[0];
                             //Remove info byte
-                            header.RemoveAt(0);
+                            payload.RemoveAt(0);
                             //Remove language code
-                            header.RemoveRange(0, payloadInfo & 0x3F);
+                            payload.RemoveRange(0, payloadInfo & 0x3F);
                             //Decode depending on encoding field
                             if ((payloadInfo & 0x80) == 0)
-                                toReturn = Encoding.UTF8.GetString(header.ToArray(), 0, header.Count);
+                                toReturn = Encoding.UTF8.GetString(payload.ToArray(), 0, payload.Count);
                             else
-                                toReturn = new StreamReader(new MemoryStream(header.ToArray()), Encoding.BigEndianUnicode, true).ReadToEnd();
+                                toReturn = new StreamReader(new MemoryStream(payload.ToArray()), Encoding.BigEndianUnicode, true).ReadToEnd();
                             break;
                         // The first byte is a prefix code expanded by NDEF.GetWktUriPrepending,
                         // and the rest is the URI as ASCII.
                         case "U":   //URI Record 
                                     //get URI beginning
-                            toReturn = NDEF.GetWktUriPrepending(header[0]);
+                            toReturn = NDEF.GetWktUriPrepending(payload[0]);
                             //Remove the first byte
-                            header.RemoveAt(0);
+                            payload.RemoveAt(0);
                             //Finish with rest of text
                             //Add text
-                            toReturn += DataConverter.BytesArrayToString(header.ToArray());
+                            toReturn += DataConverter.BytesArrayToString(payload.ToArray());
                             break;
                         case "Sp":  //Smart Poster Record
                         case "Sig": //Signatuter Record (reserved as time of writtings)
@@ -322,35 +322,35 @@ namespace SampleApp_NFC_melsaRel_VS2010
                     {
                         case "text/plain":
                         case "text/plain; charset=us-ascii":
-                            toReturn = DataConverter.BytesArrayToString(header.ToArray());
+                            toReturn = DataConverter.BytesArrayToString(payload.ToArray());
                             break;
                         case "text/plain; charset=iso-8859-1":
                             // Encoding.GetEncoding throws if the platform lacks the code page.
-                            toReturn = Encoding.GetEncoding("ISO-8859-1").GetString(header.ToArray(), 0, header.Count);
+                            toReturn = Encoding.GetEncoding("ISO-8859-1").GetString(payload.ToArray(), 0, payload.Count);
                             break;
                         case "text/plain; charset=iso-8859-2":
-                            toReturn = Encoding.GetEncoding("ISO-8859-2").GetString(header.ToArray(), 0, header.Count);
+                            toReturn = Encoding.GetEncoding("ISO-8859-2").GetString(payload.ToArray(), 0, payload.Count);
                             break;
                         case "text/plain; charset=iso-8859-3":
-                            toReturn = Encoding.GetEncoding("ISO-8859-3").GetString(header.ToArray(), 0, header.Count);
+                            toReturn = Encoding.GetEncoding("ISO-8859-3").GetString(payload.ToArray(), 0, payload.Count);
                             break;
                         case "text/plain; charset=iso-8859-4":
-                            toReturn = Encoding.GetEncoding("ISO-8859-4").GetString(header.ToArray(), 0, header.Count);
+                            toReturn = Encoding.GetEncoding("ISO-8859-4").GetString(payload.ToArray(), 0, payload.Count);
                             break;
                         case "text/plain; charset=iso-8859-5":
-                            toReturn = Encoding.GetEncoding("ISO-8859-5").GetString(header.ToArray(), 0, header.Count);
+                            toReturn = Encoding.GetEncoding("ISO-8859-5").GetString(payload.ToArray(), 0, payload.Count);
                             break;
                         case "text/plain; charset=iso-8859-6":
-                            toReturn = Encoding.GetEncoding("ISO-8859-6").GetString(header.ToArray(), 0, header.Count);
+                            toReturn = Encoding.GetEncoding("ISO-8859-6").GetString(payload.ToArray(), 0, payload.Count);
                             break;
                         case "text/plain; charset=iso-8859-7":
-                            toReturn = Encoding.GetEncoding("ISO-8859-7").GetString(header.ToArray(), 0, header.Count);
+                            toReturn = Encoding.GetEncoding("ISO-8859-7").GetString(payload.ToArray(), 0, payload.Count);
                             break;
                         case "text/plain; charset=iso-8859-8":
-                            toReturn = Encoding.GetEncoding("ISO-8859-8").GetString(header.ToArray(), 0, header.Count);
+                            toReturn = Encoding.GetEncoding("ISO-8859-8").GetString(payload.ToArray(), 0, payload.Count);
                             break;
                         case "text/plain; charset=iso-8859-9":
-                            toReturn = Encoding.GetEncoding("ISO-8859-9").GetString(header.ToArray(), 0, header.Count);
+                            toReturn = Encoding.GetEncoding("ISO-8859-9").GetString(payload.ToArray(), 0, payload.Count);
                             break;
                         default:
                             break;
@@ -363,7 +363,7 @@ namespace SampleApp_NFC_melsaRel_VS2010
                     toReturn = "";
                     break;
                 case 0x04:  //External type
-                    toReturn = DataConverter.BytesArrayToString(header.ToArray());
+                    toReturn = DataConverter.BytesArrayToString(payload.ToArray());
                     break;
 
             }
